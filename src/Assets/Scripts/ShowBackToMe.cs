@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ShowBackToMe : MonoBehaviour {
+	
+	void OnClick () {
+		Application.LoadLevel("MainMenu");
+	}
+}
