@@ -90,6 +90,21 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void SpacePausesAndSpaceAgainResumes () {
+		StartGame();
+		ParkCats();
+		var music = GameObject.Find("TileMap").GetComponent<AudioSource>();
+		Assert.EndsWith("PAUSED", Run("key Space"));
+		float x = Mower().x;
+		Assert.Contains(" right |", Run("wait 1", "swipe 0 200"));
+		Assert.Equal(x, Mower().x);
+		Assert.Equal(0f, music.pitch);
+		Assert.DoesNotContain("PAUSED", Run("key Space", "wait 1"));
+		Assert.Equal(x + 5f, Mower().x, 0.1f);
+		Assert.Equal(1f, music.pitch);
+	}
+
+	[Fact]
 	public void CatRunOverCountsBleedsSlowsThenGoesAndAnotherSpawns () {
 		StartGame();
 		var cat = CatAhead();

@@ -123,11 +123,13 @@ using System.Collections.Generic;
 	}
 	
 	public void pauseGame() {
+		gamePaused = true;
 		Time.timeScale = 0f;
 		audioSource.pitch = 0f;
 	}
 	
 	public void unPauseGame() {
+		gamePaused = false;
 		Time.timeScale = 1f;
 		audioSource.pitch = 1f;
 	}
