@@ -123,11 +123,11 @@ public static class Program {
 		var xy = arg.Split(' ');
 		var invariant = CultureInfo.InvariantCulture;
 		int frames = 1;
-		if (words[0] == "type" && GameObject.Find("LabelName") != null) {
-			GameObject.Find("LabelName").GetComponent<UILabel>().text = arg;
-		} else if (words[0] == "click" && GameObject.Find(arg) != null) {
-			var button = GameObject.Find(arg).GetComponent<UIImageButton>();
-			if (button == null || button.isEnabled) GameObject.Find(arg).SendMessage("OnClick");
+		if (words[0] == "type" && GameObject.Find("LabelName") is GameObject label) {
+			label.GetComponent<UILabel>().text = arg;
+		} else if (words[0] == "click" && GameObject.Find(arg) is GameObject target) {
+			var button = target.GetComponent<UIImageButton>();
+			if (button == null || button.isEnabled) target.SendMessage("OnClick");
 		} else if (words[0] == "key" && Enum.TryParse(arg, out KeyCode key) && key != KeyCode.Mouse0) {
 			Input.released.Add(key);
 		} else if (words[0] == "swipe" && xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, invariant, out float dx)
@@ -148,8 +148,8 @@ public static class Program {
 	public static string Screen () {
 		string screen = Application.loadedLevelName;
 		foreach (var go in Engine.scene) {
-			if (go.GetComponent<UILabel>() != null) screen += " | " + go.name + " \"" + go.GetComponent<UILabel>().text + "\"";
-			if (go.GetComponent<UIImageButton>() != null) screen += " | " + go.name + (go.GetComponent<UIImageButton>().isEnabled ? " enabled" : " disabled");
+			if (go.GetComponent<UILabel>() is UILabel label) screen += " | " + go.name + " \"" + label.text + "\"";
+			if (go.GetComponent<UIImageButton>() is UIImageButton button) screen += " | " + go.name + (button.isEnabled ? " enabled" : " disabled");
 			if (go.GetComponent<PlayerScript>() != null) screen += " | mower " + Position(go) + " " + go.GetComponent<SpriteRenderer>().sprite.name;
 		}
 		var cats = Engine.scene.Where(g => g.GetComponent<Cat>() != null).Select(Position).ToArray();
