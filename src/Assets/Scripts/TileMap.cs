@@ -168,7 +168,7 @@ using System.Collections.Generic;
 			cat.animator.runtimeAnimatorController = blackGreenController;
 			cat.setSpeed(Random.Range (speedVary+20f, speedVary+35f));	
 		}
-		cat.setDest (new Vector2(position.x, position.y)).setMap (this);;
+		cat.setDest (new Vector2(position.x, position.y)).setMap (this);
 		cats.Add (go);
 		
 	}
